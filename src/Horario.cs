@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization.Json;
-using Models;
+using static Models;
 using UnityEngine;
 using UnityEngine.UI;
 

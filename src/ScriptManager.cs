@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using Models;
+using static Models;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Networking;
