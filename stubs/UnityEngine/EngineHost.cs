@@ -28,6 +28,11 @@ namespace UnityEngine
             public double resumeAt;
         }
 
+        public static IEnumerable<GameObject> Roots
+        {
+            get { return roots.Select(t => t.gameObject).ToArray(); }
+        }
+
         public static int PendingCoroutines
         {
             get { return routines.Count; }

@@ -92,6 +92,11 @@ namespace UnityEngine
             return transform.GetComponentInChildren<T>();
         }
 
+        public T[] GetComponents<T>()
+        {
+            return components.OfType<T>().ToArray();
+        }
+
         public T AddComponent<T>() where T : Component, new()
         {
             T component = new T();
