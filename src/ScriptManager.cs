@@ -1284,15 +1284,15 @@ public class ScriptManager:MonoBehaviour
             }else if(dia <= a) {
                 child.gameObject.GetComponent<CalendarActive>().SetActive(false);
                 if (mesCal.Month-1 <= 0) {
-                    child.gameObject.GetComponent<CalendarActive>().SetDay(0, 12, mesCal.Year - 1);
+                    child.gameObject.GetComponent<CalendarActive>().SetDay(mesCal.AddDays(dia - a - 1).Day, 12, mesCal.Year - 1 - hoy.Year);
                 } else {
                     DateTime temporal = mesCal.AddDays((dia - a-1));
-                    child.gameObject.GetComponent<CalendarActive>().SetDay(temporal.Day, mesCal.Month-1, 0);
+                    child.gameObject.GetComponent<CalendarActive>().SetDay(temporal.Day, mesCal.Month-1, mesCal.Year - hoy.Year);
                 }
             }else if(dia >=a+1+diasMes) {
                 child.gameObject.GetComponent<CalendarActive> ().SetActive(false);
                 if(mesCal.Month+1 > 12) {
-                    child.gameObject.GetComponent<CalendarActive> ().SetDay(diferencia,1,1);
+                    child.gameObject.GetComponent<CalendarActive> ().SetDay(diferencia,1,mesCal.Year + 1 - hoy.Year);
                     diferencia++;
                 } else {
                     child.gameObject.GetComponent<CalendarActive> ().SetDay(diferencia,mesCal.Month+1,mesCal.Year - DateTime.Now.Year);
