@@ -104,7 +104,7 @@ public static class AppScene
         sm.RestaurandoContra = sm.restaurandoContra;
 
         Dropdown idioma = Obj("Idioma", sm.LoginPanel).AddComponent<Dropdown>();
-        idioma.AddOptions(new System.Collections.Generic.List<string> { "Español", "English" });
+        idioma.AddOptions(new System.Collections.Generic.List<string> { "Español", "English", "Português" });
         CambiarBandera bandera = idioma.gameObject.AddComponent<CambiarBandera>();
         bandera.dp = idioma;
         bandera.bandera1 = new Sprite("BanderaEspanol");
@@ -179,6 +179,7 @@ public static class AppScene
             puertas[i] = Obj("openGatePrefab" + (i + 1), prefabs);
             OpenGate og = puertas[i].AddComponent<OpenGate>();
             og.texto = Label("texto", puertas[i].transform, "");
+            Obj("icono", puertas[i].transform).AddComponent<Image>().sprite = new Sprite("Puerta" + (i + 1));
             og.bIn = Boton("bIn", puertas[i].transform, "Entrar", og.OpenGateI);
             og.bOut = Boton("bOut", puertas[i].transform, "Salir", og.OpenGateO);
         }

@@ -113,7 +113,10 @@ public class Servidor
 
     public void Stop()
     {
-        listener.Close();
+        if (listener.IsListening)
+        {
+            listener.Close();
+        }
     }
 
     /// <summary>Queues a question from the gate for that user; answers its id.</summary>
