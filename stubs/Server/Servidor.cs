@@ -346,7 +346,7 @@ public class Servidor
         }
         catch (Exception e)
         {
-            Console.WriteLine("Picture not read: " + e.Message);
+            Console.WriteLine("Picture not read: " + e.GetType().Name + " " + e.Message.Trim());
         }
         string[] datos = (texto ?? "").Split(';');
         if (datos.Length != 3)
