@@ -33,11 +33,6 @@ namespace UnityEngine
             get { return roots.Select(t => t.gameObject).ToArray(); }
         }
 
-        public static int PendingCoroutines
-        {
-            get { return routines.Count; }
-        }
-
         /// <summary>Empties the scene, as a new start of the player has it.</summary>
         public static void Reset()
         {

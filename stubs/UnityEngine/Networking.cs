@@ -72,7 +72,6 @@ namespace UnityEngine.Networking
         readonly HttpMethod method;
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         public DownloadHandler downloadHandler = new DownloadHandler();
-        public long responseCode;
         public string error;
         public bool isNetworkError;
         public bool isHttpError;
@@ -106,7 +105,6 @@ namespace UnityEngine.Networking
         async Task Send()
         {
             Http.Answer answer = await Http.Send(method, url, headers, null);
-            responseCode = answer.status;
             downloadHandler.text = answer.body;
             isNetworkError = answer.failure != null;
             isHttpError = answer.status >= 400;

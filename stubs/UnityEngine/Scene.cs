@@ -136,11 +136,6 @@ namespace UnityEngine
             get { return owner.transform; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-        }
-
         public override string name
         {
             get { return owner.name; }
@@ -184,20 +179,9 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value); }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
         }
 
         public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
-        public void SetParent(Transform newParent, bool worldPositionStays)
         {
             (parentTransform == null ? EngineHost.roots : parentTransform.children).Remove(this);
             parentTransform = newParent;
@@ -207,11 +191,6 @@ namespace UnityEngine
         public Transform Find(string childName)
         {
             return children.FirstOrDefault(c => c.name == childName);
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public IEnumerator GetEnumerator()

@@ -212,7 +212,6 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         float current;
-        public float minValue;
         public float maxValue = 1f;
         public bool wholeNumbers;
         public UnityEvent<float> onValueChanged = new UnityEvent<float>();
@@ -222,7 +221,7 @@ namespace UnityEngine.UI
             get { return current; }
             set
             {
-                value = Math.Max(minValue, Math.Min(maxValue, wholeNumbers ? (float)Math.Round(value) : value));
+                value = Math.Max(0f, Math.Min(maxValue, wholeNumbers ? (float)Math.Round(value) : value));
                 if (current != value)
                 {
                     current = value;
