@@ -184,7 +184,7 @@ public class VisitaPref : MonoBehaviour
             }
         //Insertar valores
         //Rut
-        GameObject.Find ("Vrut").GetComponent<Text>().text = "-";
+        GameObject.Find ("Vrut").GetComponent<Text>().text = DRut;
         //Mail
         GameObject.Find ("Vmail").GetComponent<Text>().text = DEmail;
         //Nombre

@@ -14,8 +14,8 @@ public class InNotification : MonoBehaviour
     public void SetNoti(string s)
     {
         uri = PlayerPrefs.GetString("URL");
-        // Expects "id;text"; a string without ";" makes data[1] throw.
-        string[] data = s.Split(char.Parse(";"));
+        // Expects "id;text"; a string without ";" makes data[1] throw. The text keeps any ";" of its own.
+        string[] data = s.Split(char.Parse(";"), 2);
         idNoti = data[0];
         texto = data[1];
         mensaje.text = texto;

@@ -73,9 +73,8 @@ public class NewClock : MonoBehaviour
     {
         int time = int.Parse(ip.text);
 
-        // Wraps only from exactly 55; a value not on a 5-minute step, such as 57, keeps climbing
-        // past 59.
-        if (time == 55)
+        // Wraps from 55 or more, so a value not on a 5-minute step, such as 57, also becomes 00.
+        if (time >= 55)
         {
             time = 0;
         }
@@ -105,8 +104,8 @@ public class NewClock : MonoBehaviour
     {
         int time = int.Parse(ip.text);
 
-        // Below 5 only 0 wraps to 55; values like 3 go negative, for example 3 becomes -2.
-        if (time == 0)
+        // Anything below 5 wraps to 55, so values like 3 never go negative.
+        if (time < 5)
         {
             time = 55;
         }
