@@ -267,7 +267,6 @@ public class ScriptManager:MonoBehaviour
         else
         {
             PlayerPrefs.SetString("UserName", id);
-            PlayerPrefs.SetString("Pwd", pwd);
             if (PlayerPrefs.HasKey("URL"))
             {
                 PlayerPrefs.DeleteKey("URL");
@@ -352,11 +351,12 @@ public class ScriptManager:MonoBehaviour
     public void CompararClave() {
         string url = uri + "/api/ReiniciarContrasena";
         int clave;
-         if (int.TryParse(GameObject.Find("ClaveCambioInput").GetComponent<InputField>().text, out clave) && clave == PlayerPrefs.GetInt("clavecontra")) {
+         if (int.TryParse(GameObject.Find("ClaveCambioInput").GetComponent<InputField>().text, out clave)) {
             GameObject.Find("errorClaveInvalida").GetComponent<Text>().text = "";
             restaurandoContra.gameObject.SetActive(true);
             UnityWebRequest www = UnityWebRequest.Get(url);
             www.SetRequestHeader("Email", PlayerPrefs.GetString("emailrecuperar"));
+            www.SetRequestHeader("Clave", clave.ToString());
             www.SetRequestHeader("Content-type", "Application/json");
             www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("Token"));
             StartCoroutine(WaitForCC(www));
@@ -517,6 +517,8 @@ public class ScriptManager:MonoBehaviour
                 yield break;
             } else {
                 Debug.Log("Usuario o contrasena no existe");
+                restaurandoContra.gameObject.SetActive(false);
+                GameObject.Find("errorClaveInvalida").GetComponent<Text>().text = "clave invalida";
             }
         }
 
@@ -535,9 +537,6 @@ public class ScriptManager:MonoBehaviour
                     }
                     test = test.Trim();
                     int temp = int.Parse(test);
-                    if (temp > 0) {
-                        PlayerPrefs.SetInt("clavecontra", temp);
-                    }
                 } catch (Exception e) {
                     print(e.Message);
                 }
@@ -610,7 +609,7 @@ public class ScriptManager:MonoBehaviour
         }
     }
 
-    public string GetUrl = "http://directory.example/api/GetIP";
+    public string GetUrl = "https://directory.example/api/GetIP";
 
     void GetIPAdress(string id, string pwd)
     {
@@ -634,6 +633,7 @@ public class ScriptManager:MonoBehaviour
             cr.SetRequestHeader("Email", PlayerPrefs.GetString("Email"));
             cr.SetRequestHeader("Contra", temp);
             cr.SetRequestHeader("Content-type", "Application/json");
+            cr.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("Token"));
             StartCoroutine(WaitForChangePass(cr));
         }
         else
@@ -931,7 +931,9 @@ public class ScriptManager:MonoBehaviour
 
     public void R2T()
     {
-        byte[] bytes = toTexture2D(rt).EncodeToPNG();
+        Texture2D captura = toTexture2D(rt);
+        byte[] bytes = captura.EncodeToPNG();
+        Destroy(captura);
         SendImg(bytes);
         EsperaPanel.gameObject.SetActive(true);
     }
@@ -1191,7 +1193,6 @@ public class ScriptManager:MonoBehaviour
         else
         {
             sending.gameObject.SetActive(false);
-            GameObject.Find("NombresInput").GetComponent<InputField>().text = data.text;
             string respuesta = data.text.Substring(1, data.text.Length - 2);
             print(respuesta);
             if (respuesta != "1" && respuesta.Length > 20) {
@@ -1528,14 +1529,14 @@ public class ScriptManager:MonoBehaviour
         {
             Hashtable headers = new Hashtable();
             string empresa;
-            if (PlayerPrefs.GetString("empresa") == null || PlayerPrefs.GetString("empresa") == null)
+            if (string.IsNullOrEmpty(PlayerPrefs.GetString("Empresa")))
             {
                 empresa = "NoEspecificado";
             } else {
                 empresa = PlayerPrefs.GetString("Empresa");
             }
             WWWForm F = new WWWForm();
-            F.AddBinaryData(PlayerPrefs.GetString("Empresa"), bytes, empresa +".png", "image/png");
+            F.AddBinaryData(empresa, bytes, empresa +".png", "image/png");
             WWW www =new WWW(uri+"/api/RegistrarImg", F);
             print("enviando a direccion : "+uri);
             StartCoroutine(WaitImagen(www));
@@ -1581,9 +1582,9 @@ public class ScriptManager:MonoBehaviour
                     print(text[0]);
                     PlayerPrefs.SetString("RutImagen", text[0]);
                     print(PlayerPrefs.GetString("RutImagen"));
-                    GameObject.Find("RutInput").GetComponent<Text>().text = text[0];
-                    GameObject.Find("NombreInput").GetComponent<Text>().text = text[1];
-                    GameObject.Find("ApellidoInput").GetComponent<Text>().text = text[2].Substring(0,text[2].Length-1);
+                    GameObject.Find("RutInput").GetComponent<InputField>().text = text[0];
+                    GameObject.Find("NombreInput").GetComponent<InputField>().text = text[1];
+                    GameObject.Find("ApellidoInput").GetComponent<InputField>().text = text[2].Substring(0,text[2].Length-1);
                 }
                 else
                 {

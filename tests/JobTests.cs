@@ -95,7 +95,7 @@ public class JobTests : Escena
         Assert.True(Shown("LoginPanel"));
         Assert.False(Shown("HomePanel"));
         Assert.Equal(Ana, Get<InputField>("LoginInput").text);
-        Assert.Equal("clave123", Get<InputField>("PasswordInput").text);
+        Assert.Equal("", Get<InputField>("PasswordInput").text);
         Assert.False(PlayerPrefs.HasKey("Token"));
     }
 
@@ -322,12 +322,13 @@ public class JobTests : Escena
         sm.RecuperarContrasena();
         Run();
         Assert.True(Shown("IngresoClave"));
-        int clave = PlayerPrefs.GetInt("clavecontra");
-        Assert.InRange(clave, 1000, 9999);
-        Get<InputField>("ClaveCambioInput").text = (clave == 1000 ? 1001 : clave - 1).ToString();
+        Get<InputField>("ClaveCambioInput").text = "0";
         sm.CompararClave();
+        Run();
         Assert.Equal("clave invalida", Texto("errorClaveInvalida"));
-        Get<InputField>("ClaveCambioInput").text = clave.ToString();
+        Assert.False(Shown("restaurandoContra"));
+        Assert.Equal("clave123", server.Usuarios[0].Password);
+        Get<InputField>("ClaveCambioInput").text = server.Claves[Ana];
         sm.CompararClave();
         Assert.True(Shown("restaurandoContra"));
         Run();
@@ -373,7 +374,7 @@ public class JobTests : Escena
         sm.R2T();
         Run();
         Assert.True(Shown("ErrorUserCon"));
-        Assert.Equal(new[] { "22222222-2", "Luis", "Perez Diaz" }, new[] { "RutInput", "NombreInput", "ApellidoInput" }.Select(Texto));
+        Assert.Equal(new[] { "22222222-2", "Luis", "Perez Diaz" }, new[] { "RutInput", "NombreInput", "ApellidoInput" }.Select(n => Get<InputField>(n).text));
         Assert.Equal("22222222-2", PlayerPrefs.GetString("RutImagen"));
         Assert.Equal("Luis", server.Visitas.Single().Nombre);
         sm.ImagenAceptada();

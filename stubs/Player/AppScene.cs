@@ -78,7 +78,7 @@ public static class AppScene
         Obj("CameraImage", sm.OcrPanel).AddComponent<RawImage>().texture = sm.rt;
         foreach (string n in new[] { "RutInput", "NombreInput", "ApellidoInput" })
         {
-            Label(n, sm.OcrPanel, "");
+            Input(n, sm.OcrPanel);
         }
         sm.FrecuentesPanel = Obj("FrecuentesPanel", canvas, false).transform;
         sm.notificacion = Obj("Notificaciones", null).AddComponent<UTNotifications.UTNotificationsSample>();

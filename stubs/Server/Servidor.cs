@@ -80,6 +80,8 @@ public class Servidor
     public readonly List<Invitacion> Visitas = new List<Invitacion>();
     public readonly List<Invitacion> Accesos = new List<Invitacion>();
     public readonly List<Pregunta> Preguntas = new List<Pregunta>();
+    /// <summary>The code mailed to each email that asked to restore its password, until it is used.</summary>
+    public readonly Dictionary<string, string> Claves = new Dictionary<string, string>();
     public readonly string BaseUrl;
     int ultimoId;
 
@@ -190,14 +192,18 @@ public class Servidor
         {
             return (200, LeerCarnet(request.ContentType, body));
         }
-        if (path == "/api/ChangePassword" || path == "/api/RecuperarContrasena" || path == "/api/ReiniciarContrasena")
+        if (path == "/api/RecuperarContrasena" || path == "/api/ReiniciarContrasena")
         {
-            return Contrasena(path, PorEmail(h("Email")), h("Contra"));
+            return Contrasena(path, PorEmail(h("Email")), h("Clave"));
         }
         string auth = h("Authorization") ?? "";
         if (!auth.StartsWith("Bearer ") || !Tokens.TryGetValue(auth.Substring(7), out Usuario usuario))
         {
             return (401, Json(new { Message = "Authorization has been denied for this request." }));
+        }
+        if (path == "/api/ChangePassword")
+        {
+            return Contrasena(path, usuario, h("Contra"));
         }
         if (path == "/api/Userapi")
         {
@@ -251,15 +257,12 @@ public class Servidor
         return (404, Json(new { Message = "No HTTP resource was found that matches the request URI." }));
     }
 
-    (int, string) Contrasena(string path, Usuario u, string nueva)
+    /// <summary>A change names the new password; a restore takes the mailed code.</summary>
+    (int, string) Contrasena(string path, Usuario u, string dato)
     {
         if (path == "/api/ChangePassword")
         {
-            if (u == null)
-            {
-                return (404, "null");
-            }
-            u.Password = nueva;
+            u.Password = dato;
             Console.WriteLine("Password of " + u.Email + " changed");
             return (200, "1");
         }
@@ -270,13 +273,15 @@ public class Servidor
                 return (200, "0");
             }
             string clave = RandomNumberGenerator.GetInt32(1000, 10000).ToString();
+            Claves[u.Email] = clave;
             Console.WriteLine("Mail to " + u.Email + ": your code to restore the password is " + clave);
-            return (200, clave);
+            return (200, "1");
         }
-        if (u == null)
+        if (u == null || !Claves.TryGetValue(u.Email, out string mandada) || mandada != dato)
         {
             return (200, "null");
         }
+        Claves.Remove(u.Email);
         u.Password = Convert.ToHexString(RandomNumberGenerator.GetBytes(4)).ToLowerInvariant();
         Console.WriteLine("Mail to " + u.Email + ": your new password is " + u.Password);
         return (200, "1");
