@@ -15,7 +15,7 @@ public class GetZona : MonoBehaviour
     public void DeactiveActiveZona()
     {
         //Obtiene el string de zona que esta guardasdo
-        string[] oldZona = PlayerPrefs.GetString("newZonas").Split(char.Parse(";"));
+        string[] oldZona = PlayerPrefs.GetString("newZonas").Split(';');
 
         //Validacion de existencia
         bool existe = false;

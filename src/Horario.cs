@@ -167,7 +167,7 @@ public class VisitaPref : MonoBehaviour
         //Codigo QR
         print("raw Imagen");
         // With no QR data the panel keeps whatever texture it already had.
-        if (!(string.IsNullOrEmpty(DQR)))
+        if (!string.IsNullOrEmpty(DQR))
             {
 
                 string Data = DQR;

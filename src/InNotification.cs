@@ -15,7 +15,7 @@ public class InNotification : MonoBehaviour
     {
         uri = PlayerPrefs.GetString("URL");
         // Expects "id;text"; a string without ";" makes data[1] throw. The text keeps any ";" of its own.
-        string[] data = s.Split(char.Parse(";"), 2);
+        string[] data = s.Split(';', 2);
         idNoti = data[0];
         texto = data[1];
         mensaje.text = texto;
@@ -37,9 +37,9 @@ public class InNotification : MonoBehaviour
     {
         // Whatever the outcome, the notification object is destroyed afterwards, so a failed
         // answer is only logged and is not retried.
-        yield return data.SendWebRequest(); ;
+        yield return data.SendWebRequest();
 
-        if ((data.isHttpError) || (data.isNetworkError))
+        if (data.isHttpError || data.isNetworkError)
         {
             Debug.Log(data);
             Destroy(gameObject);

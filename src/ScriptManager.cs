@@ -764,7 +764,7 @@ public class ScriptManager:MonoBehaviour
             GameObject.Find("LoginButton").GetComponent<Button>().interactable = true;
             
             HomeFill();
-            (HomePanel.gameObject).SetActive(true);
+            HomePanel.gameObject.SetActive(true);
             CallHome();
             LoginPanel.gameObject.SetActive(false);
         }
@@ -1040,7 +1040,7 @@ public class ScriptManager:MonoBehaviour
 
      public void Registrar() {
 
-        (GameObject.Find("RutInput").GetComponent<Image>()).color = UnityEngine.Color.white;
+        GameObject.Find("RutInput").GetComponent<Image>().color = UnityEngine.Color.white;
 
         string rut = GameObject.Find("RutInput").GetComponent<InputField>().text;
         string email = "";
@@ -1173,8 +1173,8 @@ public class ScriptManager:MonoBehaviour
 
     public void CancelarCalendario()
     {
-        foreach ( Transform day in (GameObject.Find("CalendarBase").GetComponent<Transform>()) ) {
-            (day.gameObject.GetComponent<CalendarActive>()).Reinicio();
+        foreach (Transform day in GameObject.Find("CalendarBase").GetComponent<Transform>()) {
+            day.gameObject.GetComponent<CalendarActive>().Reinicio();
         }
         PlayerPrefs.DeleteKey("nameC");
         PlayerPrefs.DeleteKey("Dia");
@@ -1287,7 +1287,7 @@ public class ScriptManager:MonoBehaviour
                 if (mesCal.Month-1 <= 0) {
                     child.gameObject.GetComponent<CalendarActive>().SetDay(mesCal.AddDays(dia - a - 1).Day, 12, mesCal.Year - 1 - hoy.Year);
                 } else {
-                    DateTime temporal = mesCal.AddDays((dia - a-1));
+                    DateTime temporal = mesCal.AddDays(dia - a-1);
                     child.gameObject.GetComponent<CalendarActive>().SetDay(temporal.Day, mesCal.Month-1, mesCal.Year - hoy.Year);
                 }
             }else if(dia >=a+1+diasMes) {
