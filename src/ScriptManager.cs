@@ -648,8 +648,6 @@ public class ScriptManager:MonoBehaviour
         string url = uri + "/Token";
         string temp = "username=" + Uri.EscapeDataString(id) + "&password=" + Uri.EscapeDataString(pwd) + "&grant_type=password";
         print(url);
-        Dictionary<string, string> headers = new Dictionary<string, string>();
-        headers.Add("Content-Type","application/json");
         var body = Encoding.UTF8.GetBytes(temp);
         WWW request = new WWW(url, body);
         StartCoroutine(WaitForToken(request));
@@ -888,7 +886,6 @@ public class ScriptManager:MonoBehaviour
         for (int i = aux.Length - 1; i >= 0; i--) {
             z = "";
             z += aux[i];
-            var k = int.Parse(z);
             m = (m + (int.Parse(z) * serie[x++]));
             if (x > 5) {
                 x = 0;
@@ -907,7 +904,6 @@ public class ScriptManager:MonoBehaviour
             digito = (11 - y).ToString();
         }
 
-        z = "";
         aux = rut.Substring(rut.Length - 1, 1);
 
         if (digito == aux) {
@@ -1216,7 +1212,6 @@ public class ScriptManager:MonoBehaviour
                 GameObject.Find("VViernes").GetComponent<Toggle>().isOn = GameObject.Find("TViernes").GetComponent<Toggle>().isOn;
                 GameObject.Find("VSabado").GetComponent<Toggle>().isOn = GameObject.Find("TSabado").GetComponent<Toggle>().isOn;
                 GameObject.Find("VDomingo").GetComponent<Toggle>().isOn = GameObject.Find("TDomingo").GetComponent<Toggle>().isOn;
-                GameObject.Find("QRImage");
                 rawImage.texture = tex;
                 GameObject.Find("RutInput").GetComponent<InputField>().text = "";
                 GameObject.Find("NombresInput").GetComponent<InputField>().text = "";
@@ -1527,7 +1522,6 @@ public class ScriptManager:MonoBehaviour
         print("enviando");
         try
         {
-            Hashtable headers = new Hashtable();
             string empresa;
             if (string.IsNullOrEmpty(PlayerPrefs.GetString("Empresa")))
             {
