@@ -140,7 +140,7 @@ public class ScriptManager:MonoBehaviour
                 }
                 else
                 {
-                    Loguear1();
+                    MostrarPrivacidad();
                 }
             }
             else
@@ -157,7 +157,7 @@ public class ScriptManager:MonoBehaviour
             }
             else
             {
-                Loguear1();
+                MostrarPrivacidad();
             }
         }
     }
@@ -196,7 +196,7 @@ public class ScriptManager:MonoBehaviour
         HeaderPanel.gameObject.SetActive(false);
     }
 
-    void Loguear1()
+    void MostrarPrivacidad()
     {
         sending.gameObject.SetActive(false);
         Privacy.gameObject.SetActive(true);
@@ -458,28 +458,28 @@ public class ScriptManager:MonoBehaviour
         }
         else
         {
-            string temp = data.downloadHandler.text;
-            temp = temp.Replace('"', ' ');
-            temp = temp.Trim();
+            string respuesta = data.downloadHandler.text;
+            respuesta = respuesta.Replace('"', ' ');
+            respuesta = respuesta.Trim();
             Debug.Log("s");
-            Debug.Log(temp);
-            if (temp != "null" && temp != "err-1" && temp != "" && temp != ";;" && temp != "" && temp != "0")
+            Debug.Log(respuesta);
+            if (respuesta != "null" && respuesta != "err-1" && respuesta != "" && respuesta != ";;" && respuesta != "" && respuesta != "0")
             {
                 try
                 {
                     if (GameObject.FindGameObjectWithTag("NotiTag") == null) {
-                        CreateNotifChannel(temp);
+                        CreateInNotifications(respuesta);
                     }
                 }
                 catch (Exception)
                 {
-                    CreateNotifChannel(temp);
+                    CreateInNotifications(respuesta);
                 }
             }
         }
     }
 
-    void CreateNotifChannel(string notifmesaje)
+    void CreateInNotifications(string notifmesaje)
     {
         string[] notificaciones = notifmesaje.Split('|');
         foreach (string noti in notificaciones)
@@ -497,15 +497,15 @@ public class ScriptManager:MonoBehaviour
             Logout();
             yield break;
         } else {
-            string test = data.downloadHandler.text;
-            print(test);
+            string respuesta = data.downloadHandler.text;
+            print(respuesta);
             if (data.downloadHandler.text != "null") {
                 try {
-                    if (test.Contains("\"")) {
-                        test = test.Replace("\"", "");
+                    if (respuesta.Contains("\"")) {
+                        respuesta = respuesta.Replace("\"", "");
                     }
-                    test = test.Trim();
-                    int temp = int.Parse(test);
+                    respuesta = respuesta.Trim();
+                    int.Parse(respuesta);
                 } catch (Exception e) {
                     print(e.Message);
                 }
@@ -529,14 +529,14 @@ public class ScriptManager:MonoBehaviour
             Debug.Log(data);
             yield break;
         } else {
-            string test = data.downloadHandler.text;
+            string respuesta = data.downloadHandler.text;
             if (data.downloadHandler.text != "null") {
                 try {
-                    if (test.Contains("\"")) {
-                        test = test.Replace("\"", "");
+                    if (respuesta.Contains("\"")) {
+                        respuesta = respuesta.Replace("\"", "");
                     }
-                    test = test.Trim();
-                    int temp = int.Parse(test);
+                    respuesta = respuesta.Trim();
+                    int.Parse(respuesta);
                 } catch (Exception e) {
                     print(e.Message);
                 }
@@ -558,11 +558,11 @@ public class ScriptManager:MonoBehaviour
         }
         else
         {
-            string test = data.downloadHandler.text;
-            print(test);
+            string respuesta = data.downloadHandler.text;
+            print(respuesta);
             if (data.downloadHandler.text != "null")
             {
-                Usuario u = JsonConvert.DeserializeObject<Usuario>(test);
+                Usuario u = JsonConvert.DeserializeObject<Usuario>(respuesta);
                 PlayerPrefs.SetString("Rut", u.Rut);
                 PlayerPrefs.SetString("Nombre", u.Nombre);
                 PlayerPrefs.SetString("Apellido", u.Apellido);
@@ -570,7 +570,7 @@ public class ScriptManager:MonoBehaviour
                 PlayerPrefs.SetString("Empresa", u.Empresa);
                 PlayerPrefs.SetString("Zona", u.Zona);
                 Debug.Log("zonas = "+u.Zona);
-                var temp = GameObject.Find("NombreText").GetComponent<Text>();
+                var nombreText = GameObject.Find("NombreText").GetComponent<Text>();
                 if (u.Tipo == "2"){
                         GameObject.Find("VerEntradas").SetActive(false);
                 }
@@ -582,22 +582,22 @@ public class ScriptManager:MonoBehaviour
                         if (u.Apellido.Contains(" "))
                         {
                             string[] apellido = u.Apellido.Split(' ');
-                            temp.text = nombre[0] + " " + apellido[0];
+                            nombreText.text = nombre[0] + " " + apellido[0];
                         }
                         else
                         {
-                            temp.text = nombre[0] + " " + u.Apellido;
+                            nombreText.text = nombre[0] + " " + u.Apellido;
                         }
 
                     }
                     else if (u.Apellido.Contains(" "))
                     {
                         string[] apellido = u.Apellido.Split(' ');
-                        temp.text = u.Nombre + " " + apellido[0];
+                        nombreText.text = u.Nombre + " " + apellido[0];
                     }
                     else
                     {
-                        temp.text = u.Nombre + " " + u.Apellido;
+                        nombreText.text = u.Nombre + " " + u.Apellido;
                     }
                 }
                 
@@ -621,17 +621,17 @@ public class ScriptManager:MonoBehaviour
     }
     public void ChangePassword()
     {
-        string temp = GameObject.Find("ContrasenaInput").GetComponent<InputField>().text;
+        string contrasena = GameObject.Find("ContrasenaInput").GetComponent<InputField>().text;
         
-        string temp2 = GameObject.Find("RepitaContrasenaInput").GetComponent<InputField>().text;
-        if (temp == temp2)
+        string repetida = GameObject.Find("RepitaContrasenaInput").GetComponent<InputField>().text;
+        if (contrasena == repetida)
         {
             GameObject.Find("Contratext").GetComponent<Text>().text = "";
             string url = uri + "/api/ChangePassword";
             print(url);
             UnityWebRequest cr = UnityWebRequest.Get(url);
             cr.SetRequestHeader("Email", PlayerPrefs.GetString("Email"));
-            cr.SetRequestHeader("Contra", temp);
+            cr.SetRequestHeader("Contra", contrasena);
             cr.SetRequestHeader("Content-type", "Application/json");
             cr.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("Token"));
             StartCoroutine(WaitForChangePass(cr));
@@ -646,9 +646,9 @@ public class ScriptManager:MonoBehaviour
     {
         print(uri);
         string url = uri + "/Token";
-        string temp = "username=" + Uri.EscapeDataString(id) + "&password=" + Uri.EscapeDataString(pwd) + "&grant_type=password";
+        string formulario = "username=" + Uri.EscapeDataString(id) + "&password=" + Uri.EscapeDataString(pwd) + "&grant_type=password";
         print(url);
-        var body = Encoding.UTF8.GetBytes(temp);
+        var body = Encoding.UTF8.GetBytes(formulario);
         WWW request = new WWW(url, body);
         StartCoroutine(WaitForToken(request));
     }
@@ -686,16 +686,16 @@ public class ScriptManager:MonoBehaviour
         }else{
             print("aca2");
             print(data.downloadHandler.text);
-            string temp = data.downloadHandler.text;
-            print(temp);
-            if(temp == null || temp.Trim()=="" || !temp.ToUpper().Contains("HTTP"))
+            string respuesta = data.downloadHandler.text;
+            print(respuesta);
+            if(respuesta == null || respuesta.Trim()=="" || !respuesta.ToUpper().Contains("HTTP"))
             {
                 fallidoUserPanel.gameObject.SetActive(true);
                 yield break;
             }
            
-            PlayerPrefs.SetString("URL", temp);
-            uri = temp;
+            PlayerPrefs.SetString("URL", respuesta);
+            uri = respuesta;
             LlamadaAlRegistro(id, pwd);
             notificacion.testPost();
 
@@ -1271,12 +1271,12 @@ public class ScriptManager:MonoBehaviour
         Transform content = GameObject.Find("CalendarBase").GetComponent<Transform>();
         GameObject.Find("anText").GetComponent<Text>().text = mesCal.ToString("yyyy");
         GameObject.Find("mesText").GetComponent<Text>().text = mesCal.ToString("MMMM");
-        int temp = 1;
+        int diaDelMes = 1;
         foreach (Transform child in content) {
             if(dia >=a+1 && dia < a+1+diasMes) {
                 child.gameObject.GetComponent<CalendarActive>().SetActive(true);
-                child.gameObject.GetComponent<CalendarActive>().SetDay(temp, mesCal.Month, int.Parse(mesCal.ToString("yy")));
-                temp++;
+                child.gameObject.GetComponent<CalendarActive>().SetDay(diaDelMes, mesCal.Month, int.Parse(mesCal.ToString("yy")));
+                diaDelMes++;
             }else if(dia <= a) {
                 child.gameObject.GetComponent<CalendarActive>().SetActive(false);
                 if (mesCal.Month-1 <= 0) {
@@ -1360,10 +1360,10 @@ public class ScriptManager:MonoBehaviour
             Debug.Log("error en el servidor");
             yield break;
         } else {
-            string test = data.downloadHandler.text;
-            print(test);
+            string respuesta = data.downloadHandler.text;
+            print(respuesta);
             if (data.downloadHandler.text != "null") {
-                invitaciones = JsonConvert.DeserializeObject<List<Invitaciones>>(test);
+                invitaciones = JsonConvert.DeserializeObject<List<Invitaciones>>(respuesta);
                 Transform content = GameObject.Find("RealPanelContent").transform;
                 foreach (Invitaciones i in invitaciones) {
                     GameObject g = Instantiate(RealPrefab, content);
@@ -1395,11 +1395,11 @@ public class ScriptManager:MonoBehaviour
         }
         else
         {
-            string test = data.downloadHandler.text;
+            string respuesta = data.downloadHandler.text;
             if (data.downloadHandler.text != "null")
             {
                 print(data.downloadHandler.text);
-                invitaciones = JsonConvert.DeserializeObject<List<Invitaciones>>(test);
+                invitaciones = JsonConvert.DeserializeObject<List<Invitaciones>>(respuesta);
                 try
                 {
                     Transform content = GameObject.Find("VisitaPanelContent").transform;
