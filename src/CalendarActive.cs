@@ -76,8 +76,8 @@ public class CalendarActive : MonoBehaviour
         {
             if (PlayerPrefs.HasKey("Dia"))
             {
-                // Stored as "dd/MM/yyyy"; year.ToString("00") keeps all four digits, e.g. 5, 3,
-                // 2024 gives "05/03/2024".
+                // Stored as "dd/MM/yy", the form FechaInput shows: active days hold a two-digit
+                // year, e.g. 5, 3, 24 gives "05/03/24".
                 if (PlayerPrefs.GetString("Dia") == day.ToString("00") + "/" + month.ToString("00") + "/" + year.ToString("00"))
                 {
                     // Clicking the selected day again clears the stored choice and its highlight.
